@@ -1,0 +1,46 @@
+/*
+ * Writes progress to the console as an optional count and percentage, followed by a spinner
+ * character that advances one step per call.
+ */
+using System;
+
+namespace Selraren.Applications.DirectoryAnalyzer {
+  public static class ConsoleEx {
+    static char[] progressChar = new char[] {
+      '-', '\\', '|', '/'
+    };
+    /// <summary>
+    /// Cycles through 0 to 3, returning to 0 after the last spinner character.
+    /// </summary>
+    static int progressCharIndex = 0;
+
+    public static void PreserveLoction()
+    {
+    }
+
+    public static void RevertLocation()
+    {
+    }
+
+    public static void WriteProgress()
+    {
+      // WriteLine puts each spinner character on its own line.
+      Console.WriteLine(progressChar[progressCharIndex++]);
+      if (progressChar.Length == progressCharIndex)
+        progressCharIndex = 0;
+    }
+
+    /// <summary>
+    /// A zero denominator prints only the numerator, which avoids the division. Otherwise 3 and 8
+    /// print as 3/8 with 37.50 percent.
+    /// </summary>
+    public static void WriteProgress(int numerator, int denominator)
+    {
+      if (denominator == 0)
+        Console.Write("{0} ", numerator);
+      else
+        Console.Write("{0}/{1} ({2:P2}) ", numerator, denominator, (float)numerator / denominator);
+      WriteProgress();
+    }
+  }
+}

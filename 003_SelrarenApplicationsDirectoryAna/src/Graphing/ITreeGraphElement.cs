@@ -1,0 +1,20 @@
+using System;
+
+#if SDK2
+#endif
+
+using Selraren.IO.FileSystems;
+
+namespace Selraren.Applications.DirectoryAnalyzer.Graphing {
+  public interface IGraphElement {
+    DirectoryEntry Entry {get;}
+
+    double Range {get;}
+
+    ITreeGraphElement Parent {get;}
+  }
+
+  public interface ITreeGraphElement: IGraphElement {
+    DirectoryTree DirectoryTree {get;}
+  }
+}
