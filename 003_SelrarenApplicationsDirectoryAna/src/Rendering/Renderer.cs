@@ -7,7 +7,7 @@ using System.Drawing.Drawing2D;
 using System.IO;
 
 using Selraren;
-using Selraren.Collections;
+using System.Linq;
 using Selraren.IO.FileSystems;
 using Selraren.Imaging;
 using Selraren.Formats;

@@ -5,7 +5,7 @@ using System.Diagnostics;
 using System.IO;
 using System.Windows.Forms;
 using Selraren;
-using Selraren.Collections;
+using System.Linq;
 using Selraren.IO.FileSystems;
 using Selraren.Formats;
 using Selraren.Applications.DirectoryAnalyzer;

@@ -5,8 +5,6 @@ using System.Windows.Forms;
 
 using Selraren.IO.FileSystems;
 
-using MenuDescription = Selraren.Windows.UserInterfaces.MenuDescriptionAttribute;
-
 namespace Selraren.Applications.DirectoryAnalyzer.UI {
   partial class MainWindow {
     private System.ComponentModel.IContainer components;

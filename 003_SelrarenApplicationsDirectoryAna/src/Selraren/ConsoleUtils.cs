@@ -4,8 +4,8 @@
  */
 using System;
 
-namespace Selraren.Applications.DirectoryAnalyzer {
-  public static class ConsoleEx {
+namespace Selraren {
+  public static class ConsoleUtils {
     static char[] progressChar = new char[] {
       '-', '\\', '|', '/'
     };
@@ -41,6 +41,42 @@ namespace Selraren.Applications.DirectoryAnalyzer {
       else
         Console.Write("{0}/{1} ({2:P2}) ", numerator, denominator, (float)numerator / denominator);
       WriteProgress();
+    }
+
+    /// <summary>
+    /// For progress with no known count: 0.375 prints as 37.50 percent.
+    /// </summary>
+    public static void WriteProgress(float fraction)
+    {
+      Console.Write("({0:P2}) ", fraction);
+      WriteProgress();
+    }
+
+    /// <summary>
+    /// Asks until the answer is y, yes, n, no or empty (the default). Returns null when the input
+    /// has ended without an answer.
+    /// </summary>
+    public static bool? AskYesNo(bool defaultValue, string format, params object[] args)
+    {
+      for (;;) {
+        Console.Write("{0} {1} ", string.Format(format, args), defaultValue ? "[Y/n]" : "[y/N]");
+
+        string answer = Console.ReadLine();
+
+        if (answer == null)
+          return null;
+
+        switch (answer.Trim().ToLowerInvariant()) {
+          case "":
+            return defaultValue;
+          case "y":
+          case "yes":
+            return true;
+          case "n":
+          case "no":
+            return false;
+        }
+      }
     }
   }
 }
