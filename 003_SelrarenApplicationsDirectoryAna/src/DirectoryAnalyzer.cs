@@ -150,6 +150,7 @@ namespace Selraren.Applications.DirectoryAnalyzer {
           break;
         case RunMode.Abort:
           Console.Error.WriteLine("中断しました。");
+          Environment.ExitCode = 1;
           break;
         case RunMode.Usage:
           ShowUsage();
@@ -223,7 +224,7 @@ namespace Selraren.Applications.DirectoryAnalyzer {
       foreach (string arg in args) {
         // The directory in args[0] never starts with '/' here only if it is relative. On Unix an
         // absolute path is also scanned as an option key, but it matches no case.
-        if (!arg.StartsWith('/'))
+        if (!arg.StartsWith("/"))
           continue;
 
         string key = arg.Substring(1).ToLowerInvariant();
@@ -397,9 +398,9 @@ namespace Selraren.Applications.DirectoryAnalyzer {
       if (analysisDepth.HasValue)
         gp.MaxDepth = analysisDepth.Value;
 
-      // Missing choices fall back to the enum members with value 0. Individuate is off by default,
-      // so files and directories are sorted together.
-      gp.Comparison = DirectoryEntryComparison.GetComparison((DirectoryEntryCompareMode)(compareMode ?? 0), (DirectoryEntryCompareOrder)(compareOrder ?? 0), individuate ?? false);
+      // Missing choices fall back to size order, ascending. Individuate is off by default, so files
+      // and directories are sorted together.
+      gp.Comparison = DirectoryEntryComparison.GetComparison(compareMode ?? DirectoryEntryCompareMode.BySize, compareOrder ?? DirectoryEntryCompareOrder.Ascending, individuate ?? false);
 
       var rp = visualizer.RenderingContext.Parameter;
 
