@@ -157,7 +157,7 @@ namespace Selraren.Applications.DirectoryAnalyzer.UI {
 
       foreach (Environment.SpecialFolder specialFolder in specialFolders) {
         toolStripMenuItemVisualize.DropDownItems.Add(new DirectoryToolStripMenuItem(specialFolder, visualizeDirectory));
-        toolStripMain.Items.Add(new DirectoryToolStripMenuItem(specialFolder, visualizeDirectory));
+        toolStripMain.Items.Add(new DirectoryToolStripButton(specialFolder, visualizeDirectory));
       }
 
       toolStripMenuItemVisualize.DropDownItems.Add(new ToolStripSeparator());
