@@ -1,0 +1,42 @@
+using System;
+using System.Drawing;
+using System.Linq;
+using Selraren.Applications.DirectoryAnalyzer.Analysis;
+using Selraren.Formats;
+using Selraren.Imaging;
+using Selraren.IO.FileSystems;
+using Xunit;
+
+namespace Selraren.Applications.DirectoryAnalyzer.Tests {
+  public class LibraryTests {
+    [Fact]
+    public void FacadeScansAMadeDirectory()
+    {
+      using (var dir = new TestDirectory()) {
+        var root = FileSystem.GetDirectory(dir.Path);
+        var tree = DirectoryTree.Create(root, null, (d, p) => { });
+
+        Assert.Equal(3, tree.TotalFileCount);
+        Assert.Equal(450000L, tree.GetTotalFileSize());
+        Assert.Equal(new[] { "big.bin", "sub" }, root.GetEntries(null, null).Select(e => e.Name).OrderBy(n => n, StringComparer.Ordinal));
+      }
+    }
+
+    [Theory]
+    [InlineData("{0:F2}", 150000L, "146.48kB")]
+    [InlineData("{0:b}", 3L * 1024 * 1024, "3.00M")]
+    [InlineData("{0:F}", 500L, "500B")]
+    public void SIPrefixFormatDividesBy1024(string format, long value, string expected)
+    {
+      Assert.Equal(expected, string.Format(SIPrefixFormat.InvaliantInfo, format, value));
+    }
+
+    [Fact]
+    public void HsvHuesAndGreyComeOutAsRgb()
+    {
+      Assert.Equal(Color.FromArgb(255, 255, 0, 0), new HsvColor(0, 255, 255).ToRgb());
+      Assert.Equal(Color.FromArgb(255, 0, 0, 255), new HsvColor(240 + 360, 255, 255).ToRgb());
+      Assert.Equal(Color.FromArgb(255, 128, 128, 128), new HsvColor(77, 0, 128).ToRgb());
+    }
+  }
+}
