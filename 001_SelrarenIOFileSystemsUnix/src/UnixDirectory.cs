@@ -22,14 +22,15 @@ namespace Selraren.IO.FileSystems.Unix {
     }
 
     /// <summary>
-    /// A directory with no parent is treated as the root, and Parent then returns null.
+    /// Mono.Unix gives the root itself as its parent, so a directory that is its own parent is the
+    /// root, and Parent then returns null.
     /// </summary>
     public override bool IsRoot {
-      get { return info.Parent == null; }
+      get { return info.Parent == null || info.Parent.FullName == info.FullName; }
     }
 
     public override Selraren.IO.FileSystems.Directory Parent {
-      get { return info.Parent == null ? null : new UnixDirectory(info.Parent); }
+      get { return IsRoot ? null : new UnixDirectory(info.Parent); }
     }
 
     public override Selraren.IO.FileSystems.Directory Root {

@@ -22,6 +22,16 @@ namespace Selraren.Applications.DirectoryAnalyzer.Tests {
       }
     }
 
+    [Fact]
+    public void TheRootDirectoryHasNoParent()
+    {
+      var root = FileSystem.GetDirectory("/");
+
+      Assert.True(root.IsRoot);
+      Assert.Null(root.Parent);
+      Assert.False(FileSystem.GetDirectory("/tmp").IsRoot);
+    }
+
     [Theory]
     [InlineData("{0:F2}", 150000L, "146.48kB")]
     [InlineData("{0:b}", 3L * 1024 * 1024, "3.00M")]
