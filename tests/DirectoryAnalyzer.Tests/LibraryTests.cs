@@ -2,6 +2,7 @@ using System;
 using System.Drawing;
 using System.Linq;
 using Selraren.Applications.DirectoryAnalyzer.Analysis;
+using Selraren.Applications.DirectoryAnalyzer.Rendering;
 using Selraren.Formats;
 using Selraren.Imaging;
 using Selraren.IO.FileSystems;
@@ -30,6 +31,23 @@ namespace Selraren.Applications.DirectoryAnalyzer.Tests {
       Assert.True(root.IsRoot);
       Assert.Null(root.Parent);
       Assert.False(FileSystem.GetDirectory("/tmp").IsRoot);
+    }
+
+    [Fact]
+    public void RendererDrawsAndFindsNoSliceBeyondMaxDepth()
+    {
+      using (var dir = new TestDirectory()) {
+        var visualizer = new Visualizer(FileSystem.GetDirectory(dir.Path));
+        visualizer.Visualize();
+
+        // The tree is three levels deep; only the first ring is drawn.
+        visualizer.RenderingContext.Parameter.MaxDepth = 1;
+        var renderer = new Renderer(visualizer.RenderingContext);
+        renderer.Render();
+
+        foreach (var corner in new[] { new PointF(0, 0), new PointF(799, 0), new PointF(0, 799), new PointF(799, 799) })
+          Assert.Null(renderer.GetElementAt(corner));
+      }
     }
 
     [Theory]

@@ -217,7 +217,8 @@ namespace Selraren.Applications.DirectoryAnalyzer.Rendering {
 
             subTreePie = currentPie as TreePie;
 
-            if (subTreePie != null && currentDepth <= maxDepth)
+            // A subtree's children go into list currentDepth + 1, which must be a drawn ring.
+            if (subTreePie != null && currentDepth + 1 < maxDepth)
               queueTree.Enqueue(subTreePie);
           }
         }
@@ -457,6 +458,7 @@ namespace Selraren.Applications.DirectoryAnalyzer.Rendering {
             matrix.Rotate((float)((180.0 * argCharCenter) / Math.PI));
 
             path.Transform(matrix);
+            matrix.Dispose();
 
             g.FillPath(brushText, path);
 
@@ -510,6 +512,10 @@ namespace Selraren.Applications.DirectoryAnalyzer.Rendering {
         // The ring index is 1-based, counted outward from the hole's edge. Points inside the hole
         // return null.
         depth = (uint)((distance * 2.0 - discInnerDiameter) / (pieWidth * 2.0)) + 1;
+
+        // Points beyond the outermost drawn ring return null too.
+        if (maxDepth < depth)
+          return null;
 
         double relativeArg = 0;
         // Atan2 with y pointing down measures clockwise from three o'clock. After normalising to
@@ -631,7 +637,7 @@ namespace Selraren.Applications.DirectoryAnalyzer.Rendering {
                 colorBorderHsv.V = 192;
               }
               else if (parameter.ColoringMode == ColoringMode.Volume) {
-                colorPieHsv = CalculateVolumePieColor(parent, parent.Depth, parameter.ColoringHue);
+                colorPieHsv = CalculateVolumePieColor(currentPie, currentPie.Depth, parameter.ColoringHue);
 
                 if (highlighted)
                   colorPieHsv.H += 30;
