@@ -57,7 +57,8 @@ namespace Selraren.Applications.DirectoryAnalyzer.Tests {
 
         var title = Field<TextBox>(window, "textBoxTabulatorTitle");
         var graph = Field<Viewer>(window, "viewer").Graph;
-        Call(window, "ViewDirectory", graph.GetAllElements().OfType<ITreeGraphElement>().Single(e => e.DirectoryTree.Name == "sub"));
+        var sub = graph.GetAllElements().OfType<ITreeGraphElement>().Single(e => e.DirectoryTree.Name == "sub");
+        Call(window, "ViewDirectory", sub);
         Assert.Equal(new[] { "a.png", "b.txt", "deep/" }, Rows(window));
 
         Call(window, "AscendDirectory");
@@ -66,6 +67,15 @@ namespace Selraren.Applications.DirectoryAnalyzer.Tests {
         Assert.Equal(Path.Combine(dir.Path, "sub"), title.Text);
         Call(window, "ForwardHistory", 1);
         Assert.Equal(dir.Path, title.Text);
+
+        // With the history full (5), viewing a tree after stepping back drops only the forward entry.
+        Call(window, "ViewDirectory", sub);
+        Call(window, "AscendDirectory");
+        Call(window, "BackHistory", 1);
+        Call(window, "AscendDirectory");
+        DirectoryTree[] forwards, backwards;
+        Field<Viewer>(window, "viewer").GetHistory(out forwards, out backwards);
+        Assert.Equal(4, backwards.Length);
 
         Call(window, "SetTabulateMax", 2);
         // Files come first, largest first, and a note counts the rest.

@@ -550,20 +550,21 @@ namespace Selraren.Applications.DirectoryAnalyzer.UI {
 
       public void Add(ViewingHistoryEntry entry)
       {
-        // When the list is full, the oldest entry (the last one) is evicted and its bitmap
+        // Adding after going back discards the forward entries ahead of the current one, as a
+        // browser does, and disposes their bitmaps.
+        for (; 0 < currentEntry; ) {
+          entries[0].GraphImage.Dispose();
+          entries.RemoveAt(0);
+          currentEntry--;
+        }
+
+        // When the list is still full, the oldest entry (the last one) is evicted and its bitmap
         // disposed.
         if (entries.Count == historyMax) {
           var last = entries[entries.Count - 1];
 
           entries.Remove(last);
           last.GraphImage.Dispose();
-        }
-
-        // Adding after going back discards the forward entries ahead of the current one, as a
-        // browser does. Their bitmaps are not disposed here.
-        for (; 0 < currentEntry; ) {
-          entries.RemoveAt(0);
-          currentEntry--;
         }
 
         currentEntry = 0;
