@@ -60,11 +60,8 @@ namespace Selraren.Applications.DirectoryAnalyzer {
       RunMode runmode = RunMode.Default;
       Visualizer visualizer = null;
 
-      // On Windows, arguments are never parsed, so runmode stays Default and the window always
-      // opens.
-      if (!Runtime.IsRunningOnWindows) {
-        runmode = ParseArguments(args, out visualizer);
-      }
+      // With no arguments runmode stays Default and the window opens.
+      runmode = ParseArguments(args, out visualizer);
 
       switch (runmode) {
         case RunMode.Default:
