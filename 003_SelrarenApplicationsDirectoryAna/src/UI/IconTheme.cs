@@ -188,9 +188,11 @@ namespace Selraren.Applications.DirectoryAnalyzer.Interop {
           if (fileName == null)
             return null;
 
-          // The file is read through a stream that is closed at the end of this block.
-          using (var stream = File.OpenRead(fileName)) {
-            return new Bitmap(stream);
+          // The file is read through a stream that is closed at the end of this block, and a bitmap
+          // needs its stream while it lives, so a copy is returned.
+          using (var stream = File.OpenRead(fileName))
+          using (var bitmap = new Bitmap(stream)) {
+            return new Bitmap(bitmap);
           }
         }
         catch (Exception ex) {
@@ -275,8 +277,10 @@ namespace Selraren.Applications.DirectoryAnalyzer.Interop {
           if (stream == null)
             return Empty;
 
+          // A copy, since a bitmap needs its stream while it lives and this one is disposed here.
           try {
-            return new Bitmap(stream);
+            using (var bitmap = new Bitmap(stream))
+              return new Bitmap(bitmap);
           }
           catch {
             return Empty;
