@@ -32,7 +32,8 @@ namespace Selraren.Applications.DirectoryAnalyzer {
 
       reportProgressCallback(root.directory, 0);
       root.Scan(match);
-      progressFractionStack.Add(new Fraction(0, root.subTrees.Count));
+      // A root without subfolders counts as one step, so its progress is 0 and not 0/0.
+      progressFractionStack.Add(new Fraction(0, Math.Max(1, root.subTrees.Count)));
       ScanCore(root, match, progressFractionStack, reportProgressCallback);
       return root;
     }

@@ -225,7 +225,7 @@ namespace Selraren.Applications.DirectoryAnalyzer {
           Console.Error.WriteLine(ex);
           // The exception is logged, then rethrown, which stops the remaining stages and leaves
           // IsCompleted false.
-          throw ex;
+          throw;
         }
 
         stopwatch.Stop();

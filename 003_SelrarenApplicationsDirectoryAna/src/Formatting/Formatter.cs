@@ -92,9 +92,9 @@ namespace Selraren.Applications.DirectoryAnalyzer.Formatting {
           else
             continue;
 
-          // Range is printed as a percent, so 0.1234 becomes 12.34%. Names are quoted but inner
-          // quotes are not escaped.
-          writer.WriteLine("{0},\"{1}\",{2:P2},{3},\"{4}\"", type, entry.Name, element.Range, size, entry.FullName);
+          // Range is printed as a percent, so 0.1234 becomes 12.34%, with the invariant culture so a
+          // decimal comma cannot add a column. Names are quoted but inner quotes are not escaped.
+          writer.WriteLine(string.Format(System.Globalization.CultureInfo.InvariantCulture, "{0},\"{1}\",{2:P2},{3},\"{4}\"", type, entry.Name, element.Range, size, entry.FullName));
           status.FormattedEntryCount++;
         }
 

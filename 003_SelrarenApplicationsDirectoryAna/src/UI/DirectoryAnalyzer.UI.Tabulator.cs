@@ -219,6 +219,9 @@ namespace Selraren.Applications.DirectoryAnalyzer.UI {
         // Runs on every mouse-up, whether or not the click hit an element row.
         if (IsSelectedItemChanged)
           OnSelectedElementChanged(EventArgs.Empty);
+
+        lastSelectedItems.Clear();
+        lastSelectedItems.AddRange(tabulatingListView.SelectedItems.Cast<ListViewItem>());
       };
 
       tabulatingListView.ColumnClick += (sender, e) => {
