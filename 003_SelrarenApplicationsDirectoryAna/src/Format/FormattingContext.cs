@@ -62,15 +62,15 @@ namespace Selraren.Applications.DirectoryAnalyzer.Format {
       public uint TotalEntryCount;
       public uint FormattedEntryCount;
 
-      public override uint Total {
+      public override int Total {
         get {
-          return this.TotalEntryCount;
+          return (int)this.TotalEntryCount;
         }
       }
 
-      public override uint Processed {
+      public override int Processed {
         get {
-          return this.FormattedEntryCount;
+          return (int)this.FormattedEntryCount;
         }
       }
     }

@@ -517,6 +517,7 @@ namespace Selraren.Applications.DirectoryAnalyzer.Render {
             discCenter
           );
           g.Transform = transformItem;
+          transformItem.Dispose();
 
           var arcLength = (float)(Math.PI * pieOuterDiameterBounds.Width * pie.Range);
 
@@ -544,8 +545,10 @@ namespace Selraren.Applications.DirectoryAnalyzer.Render {
           );
         }
         finally {
-          if (transformOld != null)
+          if (transformOld != null) {
             g.Transform = transformOld;
+            transformOld.Dispose();
+          }
         }
       }
 
@@ -610,6 +613,10 @@ namespace Selraren.Applications.DirectoryAnalyzer.Render {
         // Ring index from distance. In the 799 px example (pieWidth 64.92), a point 200 px out
         // gives (400 - 279.65) / 129.84 = 0.93, truncated to 0, plus 1, which is ring 1.
         depth = (uint)((len * 2 - discInnerDiameter) / (pieWidth * 2)) + 1;
+
+        // A point beyond the outermost drawn ring belongs to no slice.
+        if (maxDepth < depth)
+          return null;
 
         double reqArg = 0;
 

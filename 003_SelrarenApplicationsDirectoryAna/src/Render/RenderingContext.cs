@@ -79,15 +79,15 @@ namespace Selraren.Applications.DirectoryAnalyzer.Render {
       public uint TotalEntryCount;
       public uint RenderedEntryCount;
 
-      public override uint Total {
+      public override int Total {
         get {
-          return this.TotalEntryCount;
+          return (int)this.TotalEntryCount;
         }
       }
 
-      public override uint Processed {
+      public override int Processed {
         get {
-          return this.RenderedEntryCount;
+          return (int)this.RenderedEntryCount;
         }
       }
     }
