@@ -14,7 +14,7 @@ namespace Selraren {
     /// </summary>
     static int progressCharIndex = 0;
 
-    public static void PreserveLoction()
+    public static void PreserveLocation()
     {
     }
 

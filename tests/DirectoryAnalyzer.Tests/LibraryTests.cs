@@ -56,7 +56,7 @@ namespace Selraren.Applications.DirectoryAnalyzer.Tests {
     [InlineData("{0:F}", 500L, "500B")]
     public void SIPrefixFormatDividesBy1024(string format, long value, string expected)
     {
-      Assert.Equal(expected, string.Format(SIPrefixFormat.InvaliantInfo, format, value));
+      Assert.Equal(expected, string.Format(SIPrefixFormat.InvariantInfo, format, value));
     }
 
     [Fact]

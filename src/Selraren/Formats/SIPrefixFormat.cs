@@ -9,7 +9,7 @@ namespace Selraren.Formats {
   /// 1000 stay whole numbers. Any other format, such as "N0", is the culture's own.
   /// </summary>
   public class SIPrefixFormat : IFormatProvider, ICustomFormatter {
-    public static readonly SIPrefixFormat InvaliantInfo = new SIPrefixFormat(CultureInfo.InvariantCulture);
+    public static readonly SIPrefixFormat InvariantInfo = new SIPrefixFormat(CultureInfo.InvariantCulture);
 
     public static SIPrefixFormat CurrentInfo {
       get { return new SIPrefixFormat(CultureInfo.CurrentCulture); }

@@ -143,7 +143,7 @@ namespace Selraren.Applications.DirectoryAnalyzer {
       }
     }
 
-    #region Forwordings
+    #region Forwardings
     public override string Name { get { return directory.Name; } }
     public override long Length { get { return directory.Length; } }
     public override bool Exists { get { return directory.Exists; } }

@@ -103,7 +103,7 @@ namespace Selraren.Applications.DirectoryAnalyzer {
           var directorySize = graphingContext.Parameter.DirectoryTree.GetTotalFileSize();
 
           Console.WriteLine();
-          Console.WriteLine(string.Format(Selraren.Formats.SIPrefixFormat.InvaliantInfo, "Directory size: {0:F} ({0:N0} bytes)", directorySize));
+          Console.WriteLine(string.Format(Selraren.Formats.SIPrefixFormat.InvariantInfo, "Directory size: {0:F} ({0:N0} bytes)", directorySize));
           Console.Write("Generating graph... ");
 
           var renderer = new Grapher(graphingContext);

@@ -143,7 +143,7 @@ namespace Selraren.Applications.DirectoryAnalyzer.Formatting {
 
         xmlStatistics.AppendChild(xmlDoc.CreateElement("size")).AppendChild(xmlDoc.CreateTextNode(XmlConvert.ToString(totalSize)));
         // The b2 format is an SI prefix format with two decimals; entries below use one.
-        xmlStatistics.AppendChild(xmlDoc.CreateElement("sizeString")).AppendChild(xmlDoc.CreateTextNode(string.Format(SIPrefixFormat.InvaliantInfo, "{0:b2}B", totalSize)));
+        xmlStatistics.AppendChild(xmlDoc.CreateElement("sizeString")).AppendChild(xmlDoc.CreateTextNode(string.Format(SIPrefixFormat.InvariantInfo, "{0:b2}B", totalSize)));
 
         XmlElement xmlResult = xmlRoot.AppendChild(xmlDoc.CreateElement("result"))
                                as XmlElement;
@@ -188,7 +188,7 @@ namespace Selraren.Applications.DirectoryAnalyzer.Formatting {
           xmlEntry.SetAttribute("name", entry.Name);
           xmlEntry.SetAttribute("size", XmlConvert.ToString(entrySize));
           xmlEntry.SetAttribute("sizePercent", gElement.Range.ToString("P2"));
-          xmlEntry.SetAttribute("sizeString", string.Format(SIPrefixFormat.InvaliantInfo, "{0:b1}B", entrySize));
+          xmlEntry.SetAttribute("sizeString", string.Format(SIPrefixFormat.InvariantInfo, "{0:b1}B", entrySize));
           // Assumes every listed entry has a parent; a root entry would throw here.
           xmlEntry.SetAttribute("directory", entry.Parent.FullName);
 

@@ -147,7 +147,7 @@ namespace Selraren.Applications.DirectoryAnalyzer.Render {
 #region Drawing utencils
       private Pen penPieBorder;
       /// <summary>
-      /// These are created lazily by PrepareDrawingUtencils rather than in the constructor.
+      /// These are created lazily by PrepareDrawingUtensils rather than in the constructor.
       /// </summary>
       private SolidBrush brushBackground = null;
       private SolidBrush brushText;
@@ -217,7 +217,7 @@ namespace Selraren.Applications.DirectoryAnalyzer.Render {
       /// Both Render and GetPieImage call this before drawing. Each object is created once and
       /// reused for every slice.
       /// </summary>
-      private void PrepareDrawingUtencils()
+      private void PrepareDrawingUtensils()
       {
         // A white border at alpha 96 of 255, so it lightens slice edges without hiding their
         // colour.
@@ -334,7 +334,7 @@ namespace Selraren.Applications.DirectoryAnalyzer.Render {
       {
         var entryColors = new Dictionary<Pie, Color>();
 
-        PrepareDrawingUtencils();
+        PrepareDrawingUtensils();
 
         // A background fill and border over the whole disc. The outermost ring then needs no fill
         // of its own.
@@ -714,7 +714,7 @@ namespace Selraren.Applications.DirectoryAnalyzer.Render {
         discBounds.X = discCenter.X - discBounds.Width / 2;
         discBounds.Y = discCenter.Y - discBounds.Height / 2;
 
-        PrepareDrawingUtencils();
+        PrepareDrawingUtensils();
 
         using (var g = Graphics.FromImage(retval.Image)) {
           g.Clear(Color.Transparent);

@@ -125,7 +125,7 @@ namespace Selraren.Applications.DirectoryAnalyzer.Rendering {
       /// <summary>
       /// Created lazily so hit testing through GetPieAt never allocates the drawing objects.
       /// </summary>
-      private void PrepareDrawingUtencils()
+      private void PrepareDrawingUtensils()
       {
         if (penPieBorder == null)
           penPieBorder = new Pen(Color.FromArgb(96, parameter.BackgroundColor), 1F);
@@ -228,7 +228,7 @@ namespace Selraren.Applications.DirectoryAnalyzer.Rendering {
 
       public void Render(Graphics g, RenderingContext.RenderingStatus status)
       {
-        PrepareDrawingUtencils();
+        PrepareDrawingUtensils();
 
         // The disc is filled first so the outermost ring needs no separate background fill.
         g.FillEllipse(brushBackground, discBounds);
@@ -472,7 +472,7 @@ namespace Selraren.Applications.DirectoryAnalyzer.Rendering {
         DirectoryTree dirTree = disc.DirectoryTree;
 
         string text = string.Format(
-          SIPrefixFormat.InvaliantInfo,
+          SIPrefixFormat.InvariantInfo,
           "{0}\n\n{1:b2}B, {1:N0} Bytes\n{2:N0} entries ({3:N0} files, {4:N0} directories)",
           dirTree.FullName,
           dirTree.GetTotalFileSize(),
@@ -605,7 +605,7 @@ namespace Selraren.Applications.DirectoryAnalyzer.Rendering {
         discBounds.X = discCenter.X - discBounds.Width / 2;
         discBounds.Y = discCenter.Y - discBounds.Height / 2;
 
-        PrepareDrawingUtencils();
+        PrepareDrawingUtensils();
 
         using (Graphics g = Graphics.FromImage(result.Image)) {
           g.Clear(Color.Transparent);

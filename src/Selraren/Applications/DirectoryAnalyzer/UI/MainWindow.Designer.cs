@@ -72,9 +72,9 @@ namespace Selraren.Applications.DirectoryAnalyzer.UI {
     private ToolStripSeparator toolStripMenuItemSearchQuery_Separator;
     private Panel panelSearchQuery;
     private TextBox textBoxTabulatorTitle;
-    private GraphElementContextMenuStrip directoryContextMemuStrip;
-    private GraphElementContextMenuStrip fileContextMemuStrip;
-    private DirectoryTreeContextMenuStrip rootDirectoryContextMemuStrip;
+    private GraphElementContextMenuStrip directoryContextMenuStrip;
+    private GraphElementContextMenuStrip fileContextMenuStrip;
+    private DirectoryTreeContextMenuStrip rootDirectoryContextMenuStrip;
 
     protected override void Dispose(bool disposing) {
       if (disposing && (components != null)) {

@@ -288,9 +288,9 @@ namespace Selraren.Applications.DirectoryAnalyzer.UI {
           // These strips are created further down in this method. That is fine, because the
           // handler reads the fields only when the event fires.
           if (treeElement == null)
-            fileContextMemuStrip.Show((sender as Viewer).ViewingControl, e.X, e.Y, e.Element);
+            fileContextMenuStrip.Show((sender as Viewer).ViewingControl, e.X, e.Y, e.Element);
           else
-            directoryContextMemuStrip.Show((sender as Viewer).ViewingControl, e.X, e.Y, e.Element);
+            directoryContextMenuStrip.Show((sender as Viewer).ViewingControl, e.X, e.Y, e.Element);
         }
       };
 
@@ -298,7 +298,7 @@ namespace Selraren.Applications.DirectoryAnalyzer.UI {
         if ((e.Button & MouseButtons.Right) != 0) {
           Viewer v = sender as Viewer;
 
-          rootDirectoryContextMemuStrip.Show(v.ViewingControl, e.X, e.Y, v.Graph.DirectoryTree);
+          rootDirectoryContextMenuStrip.Show(v.ViewingControl, e.X, e.Y, v.Graph.DirectoryTree);
         }
       };
 
@@ -321,9 +321,9 @@ namespace Selraren.Applications.DirectoryAnalyzer.UI {
 
         if ((e.Button & MouseButtons.Right) != 0) {
           if (e.Element is ITreeGraphElement)
-            directoryContextMemuStrip.Show((sender as Tabulator).TabulatingListView, e.X, e.Y, e.Element);
+            directoryContextMenuStrip.Show((sender as Tabulator).TabulatingListView, e.X, e.Y, e.Element);
           else
-            fileContextMemuStrip.Show((sender as Tabulator).TabulatingListView, e.X, e.Y, e.Element);
+            fileContextMenuStrip.Show((sender as Tabulator).TabulatingListView, e.X, e.Y, e.Element);
         }
       };
 
@@ -331,9 +331,9 @@ namespace Selraren.Applications.DirectoryAnalyzer.UI {
         SelectedElementChanged();
       };
 
-      fileContextMemuStrip = new GraphElementContextMenuStrip();
-      directoryContextMemuStrip = new GraphElementContextMenuStrip();
-      rootDirectoryContextMemuStrip = new DirectoryTreeContextMenuStrip();
+      fileContextMenuStrip = new GraphElementContextMenuStrip();
+      directoryContextMenuStrip = new GraphElementContextMenuStrip();
+      rootDirectoryContextMenuStrip = new DirectoryTreeContextMenuStrip();
 
       // Opening is raised from base.Show, after the custom Show overloads have stored the element
       // or tree. The "{0}"/"{1}" texts are therefore filled with the entry that was just clicked.
@@ -348,9 +348,9 @@ namespace Selraren.Applications.DirectoryAnalyzer.UI {
         }
       };
 
-      fileContextMemuStrip.Opening += updateItemTexts;
-      directoryContextMemuStrip.Opening += updateItemTexts;
-      rootDirectoryContextMemuStrip.Opening += updateItemTexts;
+      fileContextMenuStrip.Opening += updateItemTexts;
+      directoryContextMenuStrip.Opening += updateItemTexts;
+      rootDirectoryContextMenuStrip.Opening += updateItemTexts;
 
       // Items are added directly to these strips, so Owner is the strip that carries the clicked
       // element or tree.
@@ -440,9 +440,9 @@ namespace Selraren.Applications.DirectoryAnalyzer.UI {
       };
 
       var contextMenus = new[] {
-        new {Strip = (ContextMenuStrip)fileContextMemuStrip, Items = fileItems},
-        new {Strip = (ContextMenuStrip)directoryContextMemuStrip, Items = directoryItems},
-        new {Strip = (ContextMenuStrip)rootDirectoryContextMemuStrip, Items = rootDirectoryItems},
+        new {Strip = (ContextMenuStrip)fileContextMenuStrip, Items = fileItems},
+        new {Strip = (ContextMenuStrip)directoryContextMenuStrip, Items = directoryItems},
+        new {Strip = (ContextMenuStrip)rootDirectoryContextMenuStrip, Items = rootDirectoryItems},
       };
 
       foreach (var contextMenu in contextMenus) {
@@ -627,7 +627,7 @@ namespace Selraren.Applications.DirectoryAnalyzer.UI {
         Console.Error.WriteLine(ex);
       }
       finally {
-        BeginInvoke(new VisualizeFnishedDelegate(VisualizeFinished), visualizer, aborted, status);
+        BeginInvoke(new VisualizeFinishedDelegate(VisualizeFinished), visualizer, aborted, status);
       }
     }
 
@@ -1483,6 +1483,6 @@ namespace Selraren.Applications.DirectoryAnalyzer.UI {
 
     private delegate void SetStatusDelegate(float progress, string status);
 
-    private delegate void VisualizeFnishedDelegate(Visualizer visualized, bool aborted, string status);
+    private delegate void VisualizeFinishedDelegate(Visualizer visualized, bool aborted, string status);
   }
 }

@@ -63,7 +63,7 @@ namespace Selraren.Applications.DirectoryAnalyzer.UI {
         SubItems.Add("d"); // type
         SubItems.Add(element.Range.ToString("P2")); // size[%]
         // The byte column uses the binary-prefix format "b" with SI prefixes and a trailing B.
-        SubItems.Add(string.Format(SIPrefixFormat.InvaliantInfo, "{0:b}B", element.DirectoryTree.GetTotalFileSize())); // size[B]
+        SubItems.Add(string.Format(SIPrefixFormat.InvariantInfo, "{0:b}B", element.DirectoryTree.GetTotalFileSize())); // size[B]
         SubItems.Add(((DirectoryEntry)element.DirectoryTree).FullName);
       }
     }
@@ -79,7 +79,7 @@ namespace Selraren.Applications.DirectoryAnalyzer.UI {
         Text = file.Name;
         SubItems.Add("f"); // type
         SubItems.Add(element.Range.ToString("P2")); // size[%]
-        SubItems.Add(string.Format(SIPrefixFormat.InvaliantInfo, "{0:b}B", file.Length)); // size[B]
+        SubItems.Add(string.Format(SIPrefixFormat.InvariantInfo, "{0:b}B", file.Length)); // size[B]
         SubItems.Add(file.FullName);
       }
     }

@@ -411,7 +411,7 @@ namespace Selraren.Applications.DirectoryAnalyzer.UI {
         return null;
 
       var renderingParameter = visualizer.RenderingContext.Parameter;
-      var cursorTransfomed   = PointF.Empty;
+      var cursorTransformed   = PointF.Empty;
 
       float scale;
       PointF controlCenter;
@@ -430,7 +430,7 @@ namespace Selraren.Applications.DirectoryAnalyzer.UI {
           outputCenter = new PointF(renderingParameter.OutputWidth  * 0.5F,
                                     renderingParameter.OutputHeight * 0.5F);
 
-          cursorTransfomed = new PointF(
+          cursorTransformed = new PointF(
               outputCenter.X + (point.X - controlCenter.X) * scale,
               outputCenter.Y + (point.Y - controlCenter.Y) * scale
             );
@@ -439,7 +439,7 @@ namespace Selraren.Applications.DirectoryAnalyzer.UI {
           return null;
       }
 
-      return this.elementRetrievingRenderer.GetElementAt(cursorTransfomed);
+      return this.elementRetrievingRenderer.GetElementAt(cursorTransformed);
     }
 
     /// <summary>
