@@ -69,18 +69,18 @@ namespace Selraren.Applications.DirectoryAnalyzer {
             // In window mode, console output goes to a log file named after the assembly. If the
             // file can't be opened, the exception is swallowed and the original console stays in
             // use.
-            TextWriter twout = null;
+            TextWriter logWriter = null;
 
             try {
-              twout = new StreamWriter(Assembly.GetExecutingAssembly().GetName().Name + ".log");
+              logWriter = new StreamWriter(Assembly.GetExecutingAssembly().GetName().Name + ".log");
 
-              (twout as StreamWriter).AutoFlush = true;
+              (logWriter as StreamWriter).AutoFlush = true;
 
               // The synchronized wrapper serialises writes to the log that come from different
               // threads.
-              twout = StreamWriter.Synchronized(twout);
+              logWriter = StreamWriter.Synchronized(logWriter);
 
-              Console.SetOut(twout);
+              Console.SetOut(logWriter);
             }
             catch {
             }
@@ -109,18 +109,18 @@ namespace Selraren.Applications.DirectoryAnalyzer {
 
           // The analysis runs on its own thread so the main thread can poll its status and draw
           // progress meanwhile.
-          Thread mt = new Thread(delegate() {
+          Thread analysisThread = new Thread(delegate() {
             if (runmode == RunMode.Visualize)
               visualizer.Visualize();
             else
               visualizer.Format();
           });
 
-          mt.Start();
+          analysisThread.Start();
 
           // Status is polled every 125 ms until the worker ends. Status can still be null before
           // the worker has published any progress.
-          while (!mt.Join(125)) {
+          while (!analysisThread.Join(125)) {
             var status = visualizer.Status;
 
             if (status == null)
@@ -192,11 +192,11 @@ namespace Selraren.Applications.DirectoryAnalyzer {
         return RunMode.Abort;
       }
 
-      // busyArgs starts as all args minus the directory. Recognised options are removed from it
-      // below, so whatever remains is positional.
-      List<string> busyArgs = new List<string>(args);
+      // positionalArgs starts as all args minus the directory. Recognised options are removed from
+      // it below, so whatever remains is positional.
+      List<string> positionalArgs = new List<string>(args);
 
-      busyArgs.RemoveAt(0);
+      positionalArgs.RemoveAt(0);
 
       RunMode runmode = RunMode.Visualize;
 
@@ -315,21 +315,21 @@ namespace Selraren.Applications.DirectoryAnalyzer {
             drawNames = false;
             break;
           default:
-            // Unrecognised options are left in busyArgs, so if one is last it is taken as the
+            // Unrecognised options are left in positionalArgs, so if one is last it is taken as the
             // output file name.
             continue;
         }
 
         // Remove drops the first equal string, which is enough because duplicate options carry the
         // same text.
-        busyArgs.Remove(arg);
+        positionalArgs.Remove(arg);
       }
 
       string outputFile = null;
 
       // Without an explicit output name, the default follows the format: graph.xml, graph.csv, or
       // graph.png for an image.
-      if (busyArgs.Count == 0) {
+      if (positionalArgs.Count == 0) {
         if (formatType.HasValue) {
           switch (formatType.Value) {
             case FormatType.Xml:
@@ -348,7 +348,7 @@ namespace Selraren.Applications.DirectoryAnalyzer {
       }
       else {
         // The last leftover argument is the output file; any earlier leftovers are ignored.
-        outputFile = busyArgs[busyArgs.Count - 1];
+        outputFile = positionalArgs[positionalArgs.Count - 1];
       }
 
       // A relative name is resolved against the current directory, so that the parent directory
@@ -460,7 +460,7 @@ namespace Selraren.Applications.DirectoryAnalyzer {
       string pathSample = Runtime.IsRunningOnWindows ? @"C:\Users\hoge\Documents\" : "/home/hoge/";
       string cmdExe = Runtime.IsRunningOnMono ? "mono DirectoryAnalyzer.exe" : "DirectoryAnalyzer.exe";
 
-      string[] us = new string[] {
+      string[] usage = new string[] {
         VersionedApplicationName,
         ApplicationCopyright,
         ApplicationDistributionUrl,
@@ -547,8 +547,8 @@ namespace Selraren.Applications.DirectoryAnalyzer {
 		};
 
       // Usage goes to standard error, so it still shows when /silent has replaced standard output.
-      foreach (string u in us) {
-        Console.Error.WriteLine(u);
+      foreach (string line in usage) {
+        Console.Error.WriteLine(line);
       }
     }
   }

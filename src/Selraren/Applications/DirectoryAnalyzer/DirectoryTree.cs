@@ -249,15 +249,15 @@ namespace Selraren.Applications.DirectoryAnalyzer {
       if (comparison == null) {
         throw new ArgumentNullException("comparison");
       }
-      var ce = new List<DirectoryEntry>(files.Count + subTrees.Count);
+      var entries = new List<DirectoryEntry>(files.Count + subTrees.Count);
       foreach (var f in files)
-        ce.Add(f);
+        entries.Add(f);
       foreach (var t in subTrees)
-        ce.Add(t);
+        entries.Add(t);
       // List.Sort is not stable, so entries that the comparison ties may come in any order. Each
       // call returns a new list.
-      ce.Sort(comparison);
-      return ce;
+      entries.Sort(comparison);
+      return entries;
     }
   }
 }

@@ -106,8 +106,8 @@ namespace Selraren.Applications.DirectoryAnalyzer {
           Console.WriteLine(string.Format(Selraren.Formats.SIPrefixFormat.InvariantInfo, "Directory size: {0:F} ({0:N0} bytes)", directorySize));
           Console.Write("Generating graph... ");
 
-          var renderer = new Grapher(graphingContext);
-          renderer.Create();
+          var grapher = new Grapher(graphingContext);
+          grapher.Create();
           status = null;
           ConsoleUtils.WriteProgress(graphingContext.Status.Processed, graphingContext.Status.Total);
           Console.WriteLine();

@@ -30,10 +30,10 @@ namespace Selraren.Applications.DirectoryAnalyzer.Formatting {
 
       if (context.Parameter.Comparison != null) {
         // ソートする
-        List<IGraphElement> tempElem = new List<IGraphElement>(context.Parameter.FormattingElements);
+        List<IGraphElement> sortedElements = new List<IGraphElement>(context.Parameter.FormattingElements);
 
-        tempElem.Sort(context.Parameter.Comparison);
-        context.Parameter.FormattingElements = tempElem;
+        sortedElements.Sort(context.Parameter.Comparison);
+        context.Parameter.FormattingElements = sortedElements;
       }
 
       TextWriter writer = context.Parameter.Writer;

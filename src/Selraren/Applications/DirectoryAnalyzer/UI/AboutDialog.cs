@@ -63,7 +63,7 @@ namespace Selraren.Applications.DirectoryAnalyzer.UI {
       noticeText.AppendLine("http://www.famfamfam.com/lab/icons/silk/");
       
       this.textBoxNotice.Text = noticeText.ToString();
-      this.buttonOk.Click += (e, _e) => Close();
+      this.buttonOk.Click += (sender, e) => Close();
     }
 
     /// <summary>

@@ -100,11 +100,11 @@ namespace Selraren.Applications.DirectoryAnalyzer.UI {
       private static Bitmap GetIconFromFile(string file, int index)
       {
         try {
-          // Asks for exactly one normal-size icon; an empty result throws on bmps[0] and is caught
+          // Asks for exactly one normal-size icon; an empty result throws on icons[0] and is caught
           // below, so any failure gives null.
-          var bmps = new List<Bitmap>(Selraren.Imaging.Formats.Ico.Icon.Extract(file, index, 1, Selraren.Imaging.Formats.Ico.IconSize.Normal, true));
+          var icons = new List<Bitmap>(Selraren.Imaging.Formats.Ico.Icon.Extract(file, index, 1, Selraren.Imaging.Formats.Ico.IconSize.Normal, true));
 
-          return bmps[0];
+          return icons[0];
         }
         catch {
           // do nothing
@@ -132,14 +132,14 @@ namespace Selraren.Applications.DirectoryAnalyzer.UI {
 #pragma warning disable 618
           // Gtk is bound at run time by compiling a small helper in memory against gtk-sharp-2.0,
           // so this assembly needs no compile-time reference to it.
-          using (var cp = new Microsoft.CSharp.CSharpCodeProvider(new Dictionary<string, string>{{"CompilerVersion", "v2.0"}})) {
+          using (var codeProvider = new Microsoft.CSharp.CSharpCodeProvider(new Dictionary<string, string>{{"CompilerVersion", "v2.0"}})) {
 #pragma warning restore 618
-            var cp1 = new System.CodeDom.Compiler.CompilerParameters();
-            cp1.CompilerOptions = "-pkg:gtk-sharp-2.0";
-            cp1.GenerateInMemory = true;
-            cp1.IncludeDebugInformation = false;
-            var cr1 = cp.CompileAssemblyFromSource(
-              cp1,
+            var compilerParameters = new System.CodeDom.Compiler.CompilerParameters();
+            compilerParameters.CompilerOptions = "-pkg:gtk-sharp-2.0";
+            compilerParameters.GenerateInMemory = true;
+            compilerParameters.IncludeDebugInformation = false;
+            var compilerResults = codeProvider.CompileAssemblyFromSource(
+              compilerParameters,
               @"
 namespace Selraren.Applications.DirectoryAnalyzer.Interop {
   public static class IconTheme {
@@ -158,14 +158,14 @@ namespace Selraren.Applications.DirectoryAnalyzer.Interop {
 
             // A failed compile leaves no assembly; errors go to stderr and getIconLocation stays
             // null.
-            if (cr1.CompiledAssembly == null) {
-              foreach (var msg in cr1.Errors) {
+            if (compilerResults.CompiledAssembly == null) {
+              foreach (var msg in compilerResults.Errors) {
                 Console.Error.WriteLine(msg);
               }
               return;
             }
 
-            var gnomeIconTheme = cr1.CompiledAssembly.GetType("Selraren.Applications.DirectoryAnalyzer.Interop.IconTheme", false);
+            var gnomeIconTheme = compilerResults.CompiledAssembly.GetType("Selraren.Applications.DirectoryAnalyzer.Interop.IconTheme", false);
 
             // A missing type or method also leaves getIconLocation null, with the same fallback as
             // a failed compile.

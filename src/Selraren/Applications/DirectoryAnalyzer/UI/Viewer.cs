@@ -71,15 +71,15 @@ namespace Selraren.Applications.DirectoryAnalyzer.UI {
 
       viewingControl.MouseMove += delegate(object sender, MouseEventArgs e) {
         var point = new Point(e.X, e.Y);
-        var entry = GetElementAt(point);
+        var element = GetElementAt(point);
 
-        if (this.elementAtCursor != entry) {
-          this.elementAtCursor = entry;
+        if (this.elementAtCursor != element) {
+          this.elementAtCursor = element;
 
-          if (entry == null)
-            OnEntryAtCursorChanged(new ViewerMouseEventArgs(null, e));
+          if (element == null)
+            OnElementAtCursorChanged(new ViewerMouseEventArgs(null, e));
           else
-            OnEntryAtCursorChanged(new ViewerMouseEventArgs(entry, e));
+            OnElementAtCursorChanged(new ViewerMouseEventArgs(element, e));
         }
       };
 
@@ -87,7 +87,7 @@ namespace Selraren.Applications.DirectoryAnalyzer.UI {
         if (this.elementAtCursor == null)
           OnMouseClicked(new MouseEventArgs(e.Button, e.Clicks, e.X, e.Y, e.Delta));
         else
-          OnEntryClicked(new ViewerMouseEventArgs(this.elementAtCursor, e));
+          OnElementClicked(new ViewerMouseEventArgs(this.elementAtCursor, e));
       };
     }
 
@@ -252,9 +252,9 @@ namespace Selraren.Applications.DirectoryAnalyzer.UI {
 
       // Only disc graphs draw the base image. Other types get a cleared background, plus the
       // highlight if one exists.
-      var tree = viewingHistory.Current.Graph.Type;
+      var graphType = viewingHistory.Current.Graph.Type;
 
-      if (tree == Selraren.Applications.DirectoryAnalyzer.Graphing.GraphType.Disc) {
+      if (graphType == GraphType.Disc) {
         g.DrawImage(viewingHistory.Current.GraphImage, viewingGraphBounds);
       }
 
@@ -417,9 +417,9 @@ namespace Selraren.Applications.DirectoryAnalyzer.UI {
       PointF controlCenter;
       PointF outputCenter;
 
-      var tree = viewingHistory.Current.Graph.Type;
+      var graphType = viewingHistory.Current.Graph.Type;
 
-      switch (tree) {
+      switch (graphType) {
         case GraphType.Disc:
           scale = Math.Max((float)renderingParameter.OutputWidth  / (float)viewingControl.Width,
                            (float)renderingParameter.OutputHeight / (float)viewingControl.Height);
@@ -457,13 +457,13 @@ namespace Selraren.Applications.DirectoryAnalyzer.UI {
       this.OnHistoryChanged(EventArgs.Empty);
     }
 
-    protected virtual void OnEntryAtCursorChanged(ViewerMouseEventArgs e)
+    protected virtual void OnElementAtCursorChanged(ViewerMouseEventArgs e)
     {
       if (ElementAtCursorChanged != null)
         ElementAtCursorChanged(this, e);
     }
 
-    protected virtual void OnEntryClicked(ViewerMouseEventArgs e)
+    protected virtual void OnElementClicked(ViewerMouseEventArgs e)
     {
       if (ElementClicked != null)
         ElementClicked(this, e);

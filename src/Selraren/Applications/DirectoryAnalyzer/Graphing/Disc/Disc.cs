@@ -97,16 +97,16 @@ namespace Selraren.Applications.DirectoryAnalyzer.Graphing.Disc {
 
     private ICollection<IGraphElement> GetAllPies(TreePie pie)
     {
-      var aryPie = new List<IGraphElement>();
+      var pies = new List<IGraphElement>();
 
       TreePie treePie;
       foreach(var p in pie.SubPies) {
-        aryPie.Add(p);
+        pies.Add(p);
         treePie = p as TreePie;
         if (treePie != null)
-          aryPie.AddRange(GetAllPies(treePie));
+          pies.AddRange(GetAllPies(treePie));
       }
-      return aryPie;
+      return pies;
     }
 
     public override ICollection<IGraphElement> SearchAllElement(Predicate<IGraphElement> match)
@@ -124,28 +124,28 @@ namespace Selraren.Applications.DirectoryAnalyzer.Graphing.Disc {
     /// </summary>
     private ICollection<IGraphElement> SearchAllPie(TreePie pie, Predicate<IGraphElement> match)
     {
-      var aryPie = new List<IGraphElement>();
+      var pies = new List<IGraphElement>();
 
       TreePie treePie;
       foreach(var p in pie.SubPies) {
         if(match == null || match(p))
-          aryPie.Add(p);
+          pies.Add(p);
         treePie = p as TreePie;
         if (treePie != null)
-          aryPie.AddRange(SearchAllPie(treePie, match));
+          pies.AddRange(SearchAllPie(treePie, match));
       }
-      return aryPie;
+      return pies;
     }
 
     private ICollection<IGraphElement> SearchPie(TreePie pie, Predicate<IGraphElement> match)
     {
-      var aryPie = new List<IGraphElement>();
+      var pies = new List<IGraphElement>();
 
       foreach(var p in pie.SubPies) {
         if(match == null || match(p))
-          aryPie.Add(p);
+          pies.Add(p);
       }
-      return aryPie;
+      return pies;
     }
   }
 }
