@@ -21,12 +21,12 @@ namespace Selraren.Applications.DirectoryAnalyzer {
     internal abstract class GraphOptionDefaultsBase {
       protected abstract string SectionName {get;}
 
-      private Selraren.Applications.DirectoryAnalyzer.Rendering.ColoringMode coloringMode = Selraren.Applications.DirectoryAnalyzer.Rendering.RenderingContext.RenderingParameterDefaults.ColoringMode;
-      private int coloringHue = Selraren.Applications.DirectoryAnalyzer.Rendering.RenderingContext.RenderingParameterDefaults.ColoringHue;
+      private Rendering.ColoringMode coloringMode = Rendering.RenderingContext.RenderingParameterDefaults.ColoringMode;
+      private int coloringHue = Rendering.RenderingContext.RenderingParameterDefaults.ColoringHue;
       private bool drawHighQuality = true;
-      private bool drawSmallEntries = Selraren.Applications.DirectoryAnalyzer.Rendering.RenderingContext.RenderingParameterDefaults.DrawSmallEntries;
-      private Color backgroundColor = Selraren.Applications.DirectoryAnalyzer.Rendering.RenderingContext.RenderingParameterDefaults.BackgroundColor;
-      private Color textColor = Selraren.Applications.DirectoryAnalyzer.Rendering.RenderingContext.RenderingParameterDefaults.TextColor;
+      private bool drawSmallEntries = Rendering.RenderingContext.RenderingParameterDefaults.DrawSmallEntries;
+      private Color backgroundColor = Rendering.RenderingContext.RenderingParameterDefaults.BackgroundColor;
+      private Color textColor = Rendering.RenderingContext.RenderingParameterDefaults.TextColor;
 
       private Analysis.DirectoryEntryCompareMode entryCompareMode = Analysis.DirectoryEntryCompareMode.BySize;
       private bool compareEntryType = true;
@@ -38,7 +38,7 @@ namespace Selraren.Applications.DirectoryAnalyzer {
       internal virtual void LoadFrom(IniDocument document)
       {
         var section = document[SectionName];
-        coloringMode = section.Get<Selraren.Applications.DirectoryAnalyzer.Rendering.ColoringMode>("ColoringMode", coloringMode, EnumUtils.Parse<Selraren.Applications.DirectoryAnalyzer.Rendering.ColoringMode>);
+        coloringMode = section.Get<Rendering.ColoringMode>("ColoringMode", coloringMode, EnumUtils.Parse<Rendering.ColoringMode>);
         coloringHue = section.Get<int>("ColoringHue", coloringHue, Convert.ToInt32);
         drawHighQuality = section.Get<bool>("DrawHighQuality", drawHighQuality, Convert.ToBoolean);
         drawSmallEntries = section.Get<bool>("DrawSmallEntries", drawSmallEntries, Convert.ToBoolean);
@@ -179,11 +179,11 @@ namespace Selraren.Applications.DirectoryAnalyzer {
     }
 
     internal class SaveGraphOptionDefaultsImpl: GraphOptionDefaultsBase {
-      private int fontSize = Selraren.Applications.DirectoryAnalyzer.Rendering.RenderingContext.RenderingParameterDefaults.FontSize;
-      private int outputSize = Selraren.Applications.DirectoryAnalyzer.Rendering.RenderingContext.RenderingParameterDefaults.OutputWidth;
-      private bool drawNames = Selraren.Applications.DirectoryAnalyzer.Rendering.RenderingContext.RenderingParameterDefaults.DrawNames;
-      private bool drawStatistics = Selraren.Applications.DirectoryAnalyzer.Rendering.RenderingContext.RenderingParameterDefaults.DrawStatistics;
-      private float innerDiameterPercent = Selraren.Applications.DirectoryAnalyzer.Rendering.RenderingContext.RenderingParameterDefaults.InnerDiameterPercent;
+      private int fontSize = Rendering.RenderingContext.RenderingParameterDefaults.FontSize;
+      private int outputSize = Rendering.RenderingContext.RenderingParameterDefaults.OutputWidth;
+      private bool drawNames = Rendering.RenderingContext.RenderingParameterDefaults.DrawNames;
+      private bool drawStatistics = Rendering.RenderingContext.RenderingParameterDefaults.DrawStatistics;
+      private float innerDiameterPercent = Rendering.RenderingContext.RenderingParameterDefaults.InnerDiameterPercent;
 
       protected override string SectionName
       {

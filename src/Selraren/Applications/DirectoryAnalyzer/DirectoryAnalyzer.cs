@@ -36,9 +36,7 @@ namespace Selraren.Applications.DirectoryAnalyzer {
 
     public static string VersionedApplicationName {
       get {
-        string appname = (Assembly.GetExecutingAssembly().GetCustomAttributes(typeof(AssemblyProductAttribute), false)[0] as AssemblyProductAttribute).Product;
-
-        return String.Concat(appname, " version ", ApplicationVersion);
+        return String.Concat(ApplicationName, " version ", ApplicationVersion);
       }
     }
 
@@ -533,7 +531,7 @@ namespace Selraren.Applications.DirectoryAnalyzer {
         "  /help, /?         使い方を表示する", 
         String.Empty, 
         "使用例:", 
-        string.Format("  {0} {1} analyzed.bmp", cmdExe, Runtime.IsRunningOnWindows ? @"C:\Users\hoge\Documents\" : "/home/hoge/"), 
+        string.Format("  {0} {1} analyzed.bmp", cmdExe, pathSample), 
         string.Format("    {0}の解析結果をanalyzed.bmpに保存する", pathSample), 
         String.Empty, 
         string.Format("  {0} {1} /bg:black /text:white /dia:0.2 analyzed.png", cmdExe, pathSample), 

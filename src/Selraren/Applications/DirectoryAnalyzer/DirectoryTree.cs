@@ -56,7 +56,7 @@ namespace Selraren.Applications.DirectoryAnalyzer {
     /// </summary>
     private static void ScanCore(DirectoryTree tree, Predicate<DirectoryEntry> match, List<Fraction> progressFractionStack, Action<Directory, float> reportProgressCallback)
     {
-      var progress = (float)0.0f;
+      var progress = 0.0f;
       for (var i = progressFractionStack.Count - 1; 0 <= i; i--)
         progress = (progressFractionStack[i].Numerator + progress)
              / progressFractionStack[i].Denominator;

@@ -83,7 +83,7 @@ namespace Selraren.Applications.DirectoryAnalyzer {
           var analyzer = new Analyzer(analysisContext);
           // Status shows the running task's progress and is set back to null between tasks, so a
           // reader sees null while no task is running.
-          status = analysisContext.Status as TaskContext.TaskStatus;
+          status = analysisContext.Status;
           analyzer.Analyze();
           status = null;
 
@@ -98,7 +98,7 @@ namespace Selraren.Applications.DirectoryAnalyzer {
           Console.Write("Calculating directory sizes(It might take a while)... ");
           // This text is shown in the UI, apart from the English console line.
           context.Status.StatusText = "全体のサイズを計算中(少し時間がかかります)";
-          status = graphingContext.Status as TaskContext.TaskStatus;
+          status = graphingContext.Status;
 
           var directorySize = graphingContext.Parameter.DirectoryTree.GetTotalFileSize();
 
@@ -117,7 +117,7 @@ namespace Selraren.Applications.DirectoryAnalyzer {
           Console.Write("Rendering graph... ");
 
           var renderer = new Renderer(renderingContext);
-          status = renderingContext.Status as TaskContext.TaskStatus;
+          status = renderingContext.Status;
           renderer.Render();
           status = null;
           ConsoleUtils.WriteProgress(renderingContext.Status.Processed, renderingContext.Status.Total);
@@ -128,7 +128,7 @@ namespace Selraren.Applications.DirectoryAnalyzer {
           Console.Write("Formatting graph... ");
 
           var formatter = new Formatter(formattingContext);
-          status = formattingContext.Status as TaskContext.TaskStatus;
+          status = formattingContext.Status;
           formatter.Format();
           status = null;
           ConsoleUtils.WriteProgress(formattingContext.Status.Processed, formattingContext.Status.Total);

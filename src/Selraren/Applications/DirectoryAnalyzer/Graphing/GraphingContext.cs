@@ -69,12 +69,12 @@ namespace Selraren.Applications.DirectoryAnalyzer.Graphing {
 
     public class GraphingStatus : TaskStatus {
       /// <summary>
-      // DirectoryTreeの要素数を取得、設定
+      /// DirectoryTreeの要素数を取得、設定
       /// </summary>
       public int TotalEntryCount   = 0;
 
       /// <summary>
-      // DirectoryEntryの列挙処理が終わった数
+      /// DirectoryEntryの列挙処理が終わった数
       /// </summary>
       public int GraphedEntryCount = 0;
 
@@ -92,7 +92,7 @@ namespace Selraren.Applications.DirectoryAnalyzer.Graphing {
 
     public class GraphingResult : TaskResult {
       /// <summary>
-      // グラフ情報を取得、設定
+      /// グラフ情報を取得、設定
       /// </summary>
       public Graph Graph = null;
     }

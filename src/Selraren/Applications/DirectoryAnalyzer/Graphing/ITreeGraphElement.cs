@@ -1,8 +1,5 @@
 using System;
 
-#if SDK2
-#endif
-
 using Selraren.IO.FileSystems;
 
 namespace Selraren.Applications.DirectoryAnalyzer.Graphing {

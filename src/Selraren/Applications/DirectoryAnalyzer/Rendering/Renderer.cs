@@ -74,12 +74,12 @@ namespace Selraren.Applications.DirectoryAnalyzer.Rendering {
         // it.
         CalculateMeasure();
 
-        fontStatistics = new Font(SystemFonts.DefaultFont.FontFamily, (float)parameter.FontSize, FontStyle.Regular);
+        fontStatistics = new Font(SystemFonts.DefaultFont.FontFamily, parameter.FontSize, FontStyle.Regular);
 
         // fontName and stringFormatName exist only when DrawNames is set. DrawEntryName relies on
         // fontName, so it must only be reached with names enabled.
         if (parameter.DrawNames) {
-          fontName = new Font(SystemFonts.DefaultFont.FontFamily, (float)parameter.FontSize, FontStyle.Regular);
+          fontName = new Font(SystemFonts.DefaultFont.FontFamily, parameter.FontSize, FontStyle.Regular);
 
           stringFormatName = new StringFormat(StringFormat.GenericDefault);
           stringFormatName.Alignment = StringAlignment.Center;
@@ -151,7 +151,7 @@ namespace Selraren.Applications.DirectoryAnalyzer.Rendering {
           maxDepth = disc.MaxDepth;
 
         // 変数の計算
-        imageSize = new SizeF((float)(parameter.OutputWidth - 1), (float)(parameter.OutputHeight - 1));
+        imageSize = new SizeF(parameter.OutputWidth - 1, parameter.OutputHeight - 1);
 
         discOuterDiameter = (imageSize.Width < imageSize.Height) ? imageSize.Width : imageSize.Height;
         discInnerDiameter = discOuterDiameter * parameter.InnerDiameterPercent;
@@ -165,8 +165,8 @@ namespace Selraren.Applications.DirectoryAnalyzer.Rendering {
                                     discOuterDiameter,
                                     discOuterDiameter);
 
-        discCenter = new PointF((float)imageSize.Width / 2F,
-                                (float)imageSize.Height / 2F);
+        discCenter = new PointF(imageSize.Width / 2F,
+                                imageSize.Height / 2F);
 
         // Used to fade the alpha of deeper rings. See CalculateDirectoryPieColor.
         pieAlphaDivider = 1.0D / (maxDepth + 1);
@@ -400,7 +400,7 @@ namespace Selraren.Applications.DirectoryAnalyzer.Rendering {
         float accumulatedStringWidth = 0;
         // The baseline radius sits half a font height inside the outer edge, keeping the glyphs
         // within the ring.
-        double radius = (float)(pieOuterDiameterBounds.Width / 2);
+        double radius = pieOuterDiameterBounds.Width / 2;
         double centerX = pieOuterDiameterBounds.X + radius;
         double centerY = pieOuterDiameterBounds.Y + radius;
         double radiusDrawingString = radius - (fontName.Height * 0.5);
@@ -451,7 +451,7 @@ namespace Selraren.Applications.DirectoryAnalyzer.Rendering {
             double argRad = argStart - (Math.PI / 2.0);
             double argCharCenter = argStart + (bounds.Width / 2.0 / radiusDrawingString);
 
-            System.Drawing.Drawing2D.Matrix matrix = new System.Drawing.Drawing2D.Matrix();
+            Matrix matrix = new Matrix();
 
             matrix.Translate((float)(centerX + (radiusDrawingString * Math.Cos(argRad))),
                              (float)(centerY + (radiusDrawingString * Math.Sin(argRad))));
@@ -502,7 +502,7 @@ namespace Selraren.Applications.DirectoryAnalyzer.Rendering {
       {
         float relX = point.X - discCenter.X;
         float relY = point.Y - discCenter.Y;
-        double distance = Math.Sqrt((double)(relX * relX + relY * relY));
+        double distance = Math.Sqrt(relX * relX + relY * relY);
 
         uint depth = 0;
 
@@ -549,7 +549,7 @@ namespace Selraren.Applications.DirectoryAnalyzer.Rendering {
 
               pies[entryPie.Depth].Add(entryPie);
             }
-            else if ((long)depth == entryPie.Depth) {
+            else if (depth == entryPie.Depth) {
               double arg = relativeArg - entryPie.Argument;
 
               if (0 <= arg && arg < entryPie.Range)

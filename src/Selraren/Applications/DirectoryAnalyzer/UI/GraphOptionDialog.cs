@@ -216,9 +216,8 @@ namespace Selraren.Applications.DirectoryAnalyzer.UI {
 
     private void UpdateColoringHuePreview()
     {
-      Selraren.Imaging.HsvColor hsv;
       // Full saturation and value, so the swatch shows the pure hue being chosen.
-      hsv = new Selraren.Imaging.HsvColor(this.trackBarColorModeVolumeHue.Value, (byte)255, (byte)255);
+      var hsv = new HsvColor(this.trackBarColorModeVolumeHue.Value, 255, 255);
       this.pictureBoxColorModeVolumeHuePreview.BackColor = ColorModel.ToRgb(hsv);
     }
 

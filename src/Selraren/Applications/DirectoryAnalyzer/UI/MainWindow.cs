@@ -606,9 +606,6 @@ namespace Selraren.Applications.DirectoryAnalyzer.UI {
 
         Stopwatch stopwatch = Stopwatch.StartNew();
 
-        // StartNew already started the stopwatch, so this call has no effect.
-        stopwatch.Start();
-
         visualizer.Visualize();
 
         stopwatch.Stop();

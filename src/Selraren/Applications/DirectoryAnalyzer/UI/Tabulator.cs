@@ -59,12 +59,12 @@ namespace Selraren.Applications.DirectoryAnalyzer.UI {
         : base(element)
       {
         // The trailing separator marks a directory in the name column.
-        Text = ((DirectoryEntry)element.DirectoryTree).Name + Path.DirectorySeparatorChar;
+        Text = element.DirectoryTree.Name + Path.DirectorySeparatorChar;
         SubItems.Add("d"); // type
         SubItems.Add(element.Range.ToString("P2")); // size[%]
         // The byte column uses the binary-prefix format "b" with SI prefixes and a trailing B.
         SubItems.Add(string.Format(SIPrefixFormat.InvariantInfo, "{0:b}B", element.DirectoryTree.GetTotalFileSize())); // size[B]
-        SubItems.Add(((DirectoryEntry)element.DirectoryTree).FullName);
+        SubItems.Add(element.DirectoryTree.FullName);
       }
     }
 

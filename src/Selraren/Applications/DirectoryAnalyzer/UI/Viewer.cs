@@ -41,7 +41,7 @@ namespace Selraren.Applications.DirectoryAnalyzer.UI {
     Visualizer visualizer;
     Control viewingControl;
 
-    RectangleF viewingGraphBounds = (RectangleF) Rectangle.Empty;
+    RectangleF viewingGraphBounds = RectangleF.Empty;
 
     float viewingGraphRatio;
     ViewingHistory viewingHistory = new ViewingHistory(viewingHistoryMax);
@@ -219,12 +219,12 @@ namespace Selraren.Applications.DirectoryAnalyzer.UI {
 
       var img  = viewingHistory.Current.GraphImage;
 
-      var imgRatio        = (float)img.Height / (float)img.Width;
-      var backgroundRatio = (float)viewingControl.Height / (float)viewingControl.Width;
+      var imgRatio        = (float)img.Height / img.Width;
+      var backgroundRatio = (float)viewingControl.Height / viewingControl.Width;
 
       if (imgRatio < backgroundRatio) {
         // img is scaled by width
-        viewingGraphRatio = (float)viewingControl.Width / (float)img.Width;
+        viewingGraphRatio = (float)viewingControl.Width / img.Width;
         viewingGraphBounds = new RectangleF(0, 0,
                                             viewingControl.Width,
                                             img.Height * viewingGraphRatio);
@@ -233,7 +233,7 @@ namespace Selraren.Applications.DirectoryAnalyzer.UI {
       }
       else {
         // img is scaled by height
-        viewingGraphRatio = (float)viewingControl.Height / (float)img.Height;
+        viewingGraphRatio = (float)viewingControl.Height / img.Height;
         viewingGraphBounds = new RectangleF(0, 0,
                                             img.Width * viewingGraphRatio,
                                             viewingControl.Height);
@@ -421,8 +421,8 @@ namespace Selraren.Applications.DirectoryAnalyzer.UI {
 
       switch (graphType) {
         case GraphType.Disc:
-          scale = Math.Max((float)renderingParameter.OutputWidth  / (float)viewingControl.Width,
-                           (float)renderingParameter.OutputHeight / (float)viewingControl.Height);
+          scale = Math.Max((float)renderingParameter.OutputWidth  / viewingControl.Width,
+                           (float)renderingParameter.OutputHeight / viewingControl.Height);
 
           controlCenter = new PointF(viewingControl.Width  * 0.5F,
                                      viewingControl.Height * 0.5F);

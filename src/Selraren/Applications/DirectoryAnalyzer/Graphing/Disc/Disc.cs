@@ -22,8 +22,8 @@ namespace Selraren.Applications.DirectoryAnalyzer.Graphing.Disc {
       graphingMaxDepth = availableMaxDepth < graphingMaxDepth ? availableMaxDepth : graphingMaxDepth;
 
       GraphingContext.GraphingStatus status = context.Status;
-      (status).TotalEntryCount = context.Parameter.DirectoryTree.TotalEntryCount;
-      (status).GraphedEntryCount = 0;
+      status.TotalEntryCount = context.Parameter.DirectoryTree.TotalEntryCount;
+      status.GraphedEntryCount = 0;
 
       var disc = new Disc(context);
       var rootPie = new TreePie(disc.DirectoryTree, null);
@@ -32,7 +32,7 @@ namespace Selraren.Applications.DirectoryAnalyzer.Graphing.Disc {
       rootPie.SubPies = CreateSubPies(disc, disc.DirectoryTree, rootPie, graphingMaxDepth, parameter.Comparison, status, ref nest);
       disc.RootPie = rootPie;
       disc.MaxDepth = nest;
-      (status).GraphedEntryCount = (status).TotalEntryCount;
+      status.GraphedEntryCount = status.TotalEntryCount;
       return disc;
     }
 
